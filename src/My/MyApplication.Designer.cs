@@ -1,0 +1,18 @@
+#pragma warning disable 1591
+
+namespace update.My {
+    
+    
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("MyTemplate", "8.0.0.0")]
+    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
+    internal class MyApplication : global::Microsoft.VisualBasic.ApplicationServices.ConsoleApplicationBase {
+        
+        [global::System.Diagnostics.DebuggerHiddenAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public MyApplication() : 
+                base(global::Microsoft.VisualBasic.ApplicationServices.AuthenticationMode.Windows) {
+        }
+    }
+}
+
+#pragma warning restore 1591
