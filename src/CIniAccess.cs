@@ -11,10 +11,10 @@ namespace update
 		#region Windows INI Access API Calls
 
 		[DllImport("kernel32", EntryPoint = "GetPrivateProfileStringW", ExactSpelling = true, CharSet = CharSet.Unicode, SetLastError = true)]
-		private static extern int GetPrivateProfileString([MarshalAs(UnmanagedType.VBByRefStr)]ref string lpApplicationName, [MarshalAs(UnmanagedType.VBByRefStr)]ref string lpKeyName, [MarshalAs(UnmanagedType.VBByRefStr)]ref string lpDefault, [MarshalAs(UnmanagedType.VBByRefStr)]ref string lpReturnedString, int nSize, [MarshalAs(UnmanagedType.VBByRefStr)]ref string lpFileName);
+		private static extern int GetPrivateProfileString(string lpApplicationName, string lpKeyName, string lpDefault, [Out] char[] lpReturnedString, int nSize, string lpFileName);
 
 		[DllImport("kernel32", EntryPoint = "WritePrivateProfileStringW", ExactSpelling = true, CharSet = CharSet.Unicode, SetLastError = true)]
-		private static extern int WritePrivateProfileString([MarshalAs(UnmanagedType.VBByRefStr)]ref string lpApplicationName, [MarshalAs(UnmanagedType.VBByRefStr)]ref string lpKeyName, [MarshalAs(UnmanagedType.VBByRefStr)]ref string lpString, [MarshalAs(UnmanagedType.VBByRefStr)]ref string lpFileName);
+		private static extern int WritePrivateProfileString(string lpApplicationName, string lpKeyName, string lpString, string lpFileName);
 		#endregion
 		#region INI File Methods
      
@@ -27,15 +27,15 @@ namespace update
 
 			// The buffer holds 1024 characters; a longer value comes back cut short, since the API
 			// truncates to nSize and returns the copied length.
-			string sBuf = Strings.Space(1024);
+			char[] sBuf = new char[1024];
 
-			sLen = GetPrivateProfileString(ref sectionName, ref keyName, ref defaultValue, ref sBuf, sBuf.Length, ref INIpath);
+			sLen = GetPrivateProfileString(sectionName, keyName, defaultValue, sBuf, sBuf.Length, INIpath);
 
 			// A zero length covers both a missing entry and an empty value, so callers cannot tell
 			// them apart; both give an empty string.
 			if (sLen > 0)
 			{
-                return sBuf.Substring(0, sLen);
+                return new string(sBuf, 0, sLen);
 			}
 			else
 			{
@@ -70,7 +70,7 @@ namespace update
 		/// <remarks>Saves in format: Keyname=Value</remarks>
 		public string INIWrite(string INIPath, string sectionName, string keyName, string theValue)
 		{
-			WritePrivateProfileString(ref sectionName, ref keyName, ref theValue, ref INIPath);
+			WritePrivateProfileString(sectionName, keyName, theValue, INIPath);
 			return null;
 		}
 
@@ -85,7 +85,7 @@ namespace update
 			string nullRef = null;
 
 			// A null value makes the API remove the key line instead of writing an empty value.
-			WritePrivateProfileString(ref sectionName, ref keyName, ref nullRef, ref INIPath);
+			WritePrivateProfileString(sectionName, keyName, nullRef, INIPath);
 			return obj;
 		}
 
@@ -100,7 +100,7 @@ namespace update
 			string nullRef1 = null;
 
 			// A null key removes the whole section with all its keys.
-			WritePrivateProfileString(ref sectionName, ref nullRef, ref nullRef1, ref INIPath);
+			WritePrivateProfileString(sectionName, nullRef, nullRef1, INIPath);
 			return obj;
 		}
 		#endregion

@@ -10,7 +10,7 @@ namespace update.My {
         [global::System.Diagnostics.DebuggerHiddenAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         public MyApplication() : 
-                base(global::Microsoft.VisualBasic.ApplicationServices.AuthenticationMode.Windows) {
+                base() {
         }
     }
 }
