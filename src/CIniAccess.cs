@@ -82,10 +82,9 @@ namespace update
 		public string INIDelete(string INIPath, string sectionName, string keyName)
 		{
 			string obj = null;
-			string nullRef = null;
 
 			// A null value makes the API remove the key line instead of writing an empty value.
-			WritePrivateProfileString(sectionName, keyName, nullRef, INIPath);
+			WritePrivateProfileString(sectionName, keyName, null, INIPath);
 			return obj;
 		}
 
@@ -96,11 +95,9 @@ namespace update
 		public string INIDelete(string INIPath, string sectionName)
 		{
 			string obj = null;
-			string nullRef = null;
-			string nullRef1 = null;
 
 			// A null key removes the whole section with all its keys.
-			WritePrivateProfileString(sectionName, nullRef, nullRef1, INIPath);
+			WritePrivateProfileString(sectionName, null, null, INIPath);
 			return obj;
 		}
 		#endregion
